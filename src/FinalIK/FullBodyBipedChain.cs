@@ -1,0 +1,13 @@
+using System;
+
+namespace DrateRio.FinalIK
+{
+    [Serializable]
+    public enum FullBodyBipedChain
+    {
+        LeftArm,
+        RightArm,
+        LeftLeg,
+        RightLeg
+    }
+}
