@@ -65,7 +65,7 @@ public static class Program
         Console.WriteLine($"edit: Head {editor.GetBonePosition(BoneType.Head)} x{editor.GetBoneScale(BoneType.Head)}, Neck forward {editor.GetBoneRotation(BoneType.Neck) * Vector3.forward}\n" +
             $"look-at: Head faces {Bone(BoneType.Head).forward}, ball at {ball.transform.position - Bone(BoneType.Head).position}\n" +
             $"grounding: feet {Bone(BoneType.LeftFoot).position} {Bone(BoneType.RightFoot).position}\n" +
-            $"grab: hand {Bone(BoneType.RightHand).position} holds the ball: {ball.transform.parent == Bone(BoneType.RightHand)}; no target: {error}");
+            $"grab: hand {Bone(BoneType.RightHand).position} holds ball: {ball.transform.parent == Bone(BoneType.RightHand)}; no target: {error}");
         return (editor, grab, ball);
     }
 

@@ -14,7 +14,10 @@ namespace DrateRio.Helper
         {
             Transform found = null;
             for (int i = 0; i < parent.childCount && found == null; ++i)
-                found = parent.GetChild(i).name == name ? parent.GetChild(i) : Find(parent.GetChild(i), name);
+            {
+                Transform child = parent.GetChild(i);
+                found = child.name == name ? child : Find(child, name);
+            }
             return found;
         }
 
