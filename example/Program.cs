@@ -30,7 +30,6 @@ public static class Program
         }
     }
 
-    // 编辑骨骼，看球，站上台阶，拿起球，打印结果
     public static (MotionEditorIK editor, GrabIK grab, GameObject ball) Play()
     {
         GameObject avatar = Avatar(), ball = new("Ball");
@@ -61,11 +60,10 @@ public static class Program
         ball.transform.position = new(0.4f, 1.1f, 0.3f);
         PlayerLoop.Frame(0.1f);
         Transform Bone(BoneType type) => BoneHelper.GetBoneTransformByType(avatar, type);
-        grab.Start(ball.transform, null, out string error, 1);
         Console.WriteLine($"edit: Head {editor.GetBonePosition(BoneType.Head)} x{editor.GetBoneScale(BoneType.Head)}, Neck forward {editor.GetBoneRotation(BoneType.Neck) * Vector3.forward}\n" +
             $"look-at: Head faces {Bone(BoneType.Head).forward}, ball at {ball.transform.position - Bone(BoneType.Head).position}\n" +
             $"grounding: feet {Bone(BoneType.LeftFoot).position} {Bone(BoneType.RightFoot).position}\n" +
-            $"grab: hand {Bone(BoneType.RightHand).position} holds ball: {ball.transform.parent == Bone(BoneType.RightHand)}; no target: {error}");
+            $"grab: hand {Bone(BoneType.RightHand).position} holds ball: {ball.transform.parent == Bone(BoneType.RightHand)}");
         return (editor, grab, ball);
     }
 

@@ -12,6 +12,11 @@ public class Tests
     public void MotionEditorAppliesTheEdits()
     {
         MotionEditorIK editor = Program.Play().editor;
+        editor.StartEditor();
+        editor.SetBonePosition(BoneType.Head, Vector3.one);
+        editor.EndEditor();
+        editor.StartEditor();
+        PlayerLoop.Frame(0.1f);
         Assert.True(editor.GetBonePosition(BoneType.Head) == Vector3.up * 0.3f && editor.GetBoneScale(BoneType.Head) == Vector3.one * 2);
         Assert.True(editor.GetBoneRotation(BoneType.Neck) * Vector3.forward == Vector3.down);
     }

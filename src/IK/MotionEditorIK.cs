@@ -140,6 +140,7 @@ namespace DrateRio.IK
         {
             IO = false;
             DifferenceValues.Clear();
+            tempValues.Clear();
             return true;
         }
 

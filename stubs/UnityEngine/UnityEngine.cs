@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine, not the engine: the members that this project calls.
-// PlayerLoop.Frame plays a frame; boxes stay axis-aligned.
 using System;
 using System.Collections.Generic;
 using System.Linq;
