@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DrateRio;
 using DrateRio.Helper;
 using DrateRio.GarbeRex;
 
@@ -104,8 +103,7 @@ namespace DrateRio.IK
             if (!IO)
                 return;
 
-            int count = DifferenceValues.Count;
-            for (int i = 0; i < count; ++i)
+            for (int i = 0; i < DifferenceValues.Count; ++i)
             {
                 // The indexer lookup cannot miss, because only bone types in the dictionary get an
                 // offset entry.

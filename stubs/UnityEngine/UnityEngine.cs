@@ -174,7 +174,7 @@ namespace UnityEngine
                 N.Vector3 enter = N.Vector3.Min(near, far), leave = N.Vector3.Max(near, far);
                 float distance = Math.Max(Math.Max(enter.X, enter.Y), Math.Max(enter.Z, 0));
                 if ((layerMask >> box.gameObject.layer & 1) == 1 && distance <= Math.Min(Math.Min(leave.X, leave.Y), leave.Z) && distance <= maxDistance)
-                    (maxDistance, hitInfo.point, hit) = (distance, origin + (Vector3)(ray * distance), true);
+                    (maxDistance, hitInfo.point, hit) = (distance, origin + ray * distance, true);
             }
             return hit;
         }
