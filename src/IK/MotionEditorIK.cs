@@ -15,7 +15,7 @@ namespace DrateRio.IK
         /// This is true while editing. When false, Set calls return false and offsets are not
         /// applied.
         /// </summary>
-        bool IO = false;
+        bool editing = false;
 
         private class BoneValue
         {
@@ -71,7 +71,7 @@ namespace DrateRio.IK
                 {
                     // Each bone keeps one offset entry. A later request replaces only the parts it
                     // carries.
-                    BoneValue value = DifferenceValues.Find(value2 => value2.boneType == tempValues[i].boneType);
+                    BoneValue value = DifferenceValues.Find(entry => entry.boneType == tempValues[i].boneType);
                     if (value == null) 
                     {
                         value = new BoneValue();
@@ -100,7 +100,7 @@ namespace DrateRio.IK
         void ControlModel() 
         {
             // Pausing keeps the offsets, so resuming applies them again. Ending clears them.
-            if (!IO)
+            if (!editing)
                 return;
 
             for (int i = 0; i < DifferenceValues.Count; ++i)
@@ -127,7 +127,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool StartEditor() 
         {
-            IO = true;
+            editing = true;
             return true;
         }
 
@@ -136,7 +136,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool EndEditor() 
         {
-            IO = false;
+            editing = false;
             DifferenceValues.Clear();
             tempValues.Clear();
             return true;
@@ -147,7 +147,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool ResumeEditor()
         {
-            IO = true;
+            editing = true;
             return true;
         }
 
@@ -156,7 +156,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool PauseEditor()
         {
-            IO = false;
+            editing = false;
             return true;
         }
 
@@ -164,9 +164,9 @@ namespace DrateRio.IK
         /// <summary>
         /// 设置骨骼位置
         /// </summary>
-        public bool SetBonePosition(BoneType boneType,Vector3 positon)
+        public bool SetBonePosition(BoneType boneType,Vector3 position)
         {
-            if (!IO)
+            if (!editing)
                 return false;
 
             if (!BoneTransformDic.ContainsKey(boneType))
@@ -177,7 +177,7 @@ namespace DrateRio.IK
 
             BoneValue value = new BoneValue();
             value.boneType = boneType;
-            value.Position = positon;
+            value.Position = position;
 
             tempValues.Add(value);
 
@@ -189,7 +189,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool SetBoneRotation(BoneType boneType,Quaternion rotation)
         {
-            if (!IO)
+            if (!editing)
                 return false;
 
             if (!BoneTransformDic.ContainsKey(boneType))
@@ -210,7 +210,7 @@ namespace DrateRio.IK
         /// </summary>
         public bool SetBoneScale(BoneType boneType, Vector3 scale)
         {
-            if (!IO)
+            if (!editing)
                 return false;
 
             if (!BoneTransformDic.ContainsKey(boneType))
