@@ -33,7 +33,7 @@ namespace DrateRio.IK
 
         protected override void SolverUpdate()
         {
-            for (int i = 0; grounding && i < 6; i += 3)
+            for (int i = 0; grounding && i < legs.Length; i += 3)
             {
                 Vector3 hip = legs[i].position, foot = legs[i + 2].position;
                 if (Physics.Raycast(new(foot.x, hip.y, foot.z), Vector3.down, out RaycastHit hit, (hip.y - transform.position.y) * 2, Layers))

@@ -55,7 +55,7 @@ namespace DrateRio.IK
         {
             aim = follow?.transform.position ?? aim;
             float[] weights = { BodyWeight, HeadWeight, EyesWeight, EyesWeight }, clamps = { ClampWeight, ClampWeightHead, ClampWeightEyes, ClampWeightEyes };
-            for (int i = 0; aim != null && i < 4; ++i)
+            for (int i = 0; aim != null && i < bones.Length; ++i)
             {
                 if (bones[i] == null)
                     continue;

@@ -141,7 +141,7 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
-            foreach (Component component in Components.ToArray())
+            foreach (Component component in Components)
             {
                 MethodInfo lateUpdate = null;
                 for (Type type = component.GetType(); lateUpdate == null && type != null; type = type.BaseType)
